@@ -23,6 +23,72 @@ namespace TinyIoC
     { }
     #endregion
 
+    #region SafeDictionary
+    public class SafeDictionary<TKey, TValue>
+    {
+        private readonly Dictionary<TKey, TValue> _Dictionary = new Dictionary<TKey, TValue>();
+
+        public TValue this[TKey key] { set { lock (_Dictionary) _Dictionary[key] = value; } }
+
+        public bool TryGetValue(TKey key, out TValue value)
+        {
+            lock (_Dictionary) return _Dictionary.TryGetValue(key, out value);
+        }
+    }
+    #endregion
+
+    #region TinyIoCResolutionException
+    public class TinyIoCResolutionException : Exception
+    {
+        public TinyIoCResolutionException(Type type) : base("Unable to resolve type: " + type.FullName) { }
+    }
+    #endregion
+
+    #region TinyIoCContainer
+    public sealed class TinyIoCContainer
+    {
+        public static TinyIoCContainer Current { get; } = new TinyIoCContainer();
+
+        private readonly SafeDictionary<Type, RegisterOptions> _RegisteredTypes = new SafeDictionary<Type, RegisterOptions>();
+
+        public sealed class RegisterOptions
+        {
+            internal Type ImplementationType;
+            internal bool Singleton;
+            internal object Instance;
+
+            public RegisterOptions AsSingleton()
+            {
+                Singleton = true;
+                return this;
+            }
+        }
+
+        public RegisterOptions Register<TRegisterType, TRegisterImplementation>()
+        {
+            return _RegisteredTypes[typeof(TRegisterType)] = new RegisterOptions { ImplementationType = typeof(TRegisterImplementation) };
+        }
+
+        public RegisterOptions Register<TRegisterType>() => Register<TRegisterType, TRegisterType>();
+
+        public ResolveType Resolve<ResolveType>() => (ResolveType)Resolve(typeof(ResolveType));
+
+        private object Resolve(Type type)
+        {
+            if (!_RegisteredTypes.TryGetValue(type, out var registration))
+                throw new TinyIoCResolutionException(type);
+            if (registration.Instance != null)
+                return registration.Instance;
+
+            var constructor = TinyIoCReflectionCache.GetUsableConstructors(registration.ImplementationType)
+                .FirstOrDefault(ctor => ctor.GetParameters().All(parameter => _RegisteredTypes.TryGetValue(parameter.ParameterType, out _)))
+                ?? throw new TinyIoCResolutionException(type);
+            var instance = constructor.Invoke(constructor.GetParameters().Select(parameter => Resolve(parameter.ParameterType)).ToArray());
+            return registration.Singleton ? registration.Instance = instance : instance;
+        }
+    }
+    #endregion
+
     #region TinyIoCReflectionCache
     /// <summary>
     /// Now separated into a static class to facilitate setting default reflection constructor per type.
