@@ -1,0 +1,7 @@
+namespace Communicator_App.Models;
+
+public class Item
+{
+	public string Text { get; set; }
+	public string Description { get; set; }
+}
