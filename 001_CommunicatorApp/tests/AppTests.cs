@@ -32,6 +32,8 @@ public class AppTests
 
 	static void Send<T>(string message, T value) => MessagingCenter.Send(Application.Current, message, value);
 
+	static void Push(string key, string value) => Send("notification", new Dictionary<string, string> { [key] = value });
+
 	static bool LogIn(string password)
 	{
 		Views<Entry>()[0].Text = "alice";
@@ -44,7 +46,7 @@ public class AppTests
 	public void StartsOnLoginPageAndLogsInWithTheRightPassword()
 	{
 		Send("token", "t1");
-		Send("notification", new Dictionary<string, string> { ["number"] = "1" });
+		Push("number", "1");
 		Assert.DoesNotContain(new Uri("tel:1"), Forms.OpenedUris);
 		Assert.False(LogIn("wrong"));
 		Assert.Equal("Wrong user name or password", Views<Label>()[0].Text);
@@ -52,6 +54,8 @@ public class AppTests
 		Assert.Equal("t1", Server.Tokens["alice"]);
 		Assert.Equal(new[] { "User: alice", "Push token: t1", "Overlay permission: False" }, Views<Label>().Select(label => label.Text));
 		Assert.Equal(Color.White, Views<Label>()[0].TextColor);
+		Push("number", "1");
+		Assert.Contains(new Uri("tel:1"), Forms.OpenedUris);
 	}
 
 	[Fact]
@@ -62,11 +66,13 @@ public class AppTests
 		Assert.True(Reached("//StatusPage"));
 		Send("token", "t2");
 		Send("system_alert_window", true);
-		Send("notification", new Dictionary<string, string> { ["other"] = "2" });
-		Send("notification", new Dictionary<string, string> { ["number"] = "3" });
-		Assert.Equal(new Uri("tel:3"), Forms.OpenedUris.Last());
+		Push("other", "2");
+		Push("number", "3");
+		Push("number", "4");
+		Assert.DoesNotContain(new Uri("tel:2"), Forms.OpenedUris);
+		Assert.Equal(new Uri("tel:4"), Forms.OpenedUris.Last());
 		Shell.Current.GoToAsync("//HistoryPage");
-		Assert.Equal("3", Views<Label>()[0].Text);
+		Assert.Equal("4", Views<Label>()[0].Text);
 		Shell.Current.GoToAsync("//StatusPage");
 		Assert.Equal("Overlay permission: True", Views<Label>()[2].Text);
 		Assert.True(SpinWait.SpinUntil(() => Server.Tokens["alice"] == "t2", 3000));

@@ -1,5 +1,4 @@
-// Stand-in for the Android head: MainActivity, the push receiver and the user, as lines read on standard
-// input (see README.md).
+// Stand-in for the Android head: MainActivity, the push receiver and the user, as lines (see README.md).
 using System;
 using System.Collections.Generic;
 using System.Linq;
