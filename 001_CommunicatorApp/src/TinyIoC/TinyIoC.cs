@@ -150,7 +150,7 @@ namespace TinyIoC
         #region Utility
         internal static Type GetGenericImplementationType(Type typeToConstruct, Type requestedType)
         {
-            string key = typeToConstruct.FullName + ":" + requestedType.FullName;
+            string key = typeToConstruct.FullName + ":" + requestedType?.FullName;
             var result = default(Type);
 
             if (_GenericTypes.TryGetValue(key, out result)) return result;
