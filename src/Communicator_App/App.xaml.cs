@@ -39,9 +39,7 @@ namespace Communicator_App
             MessagingCenter.Subscribe<Application, string>(this, "token", (sender, token) =>
             {
                 TinyIoCContainer.Current.Resolve<IPushService>().NewToken(token);
-
-                var apiService = TinyIoCContainer.Current.Resolve<IApiService>();
-                apiService.UpdatePushToken(token);
+                TinyIoCContainer.Current.Resolve<IApiService>().UpdatePushToken(token);
             });
 
             MessagingCenter.Subscribe<Application, bool>(this, "system_alert_window", (sender, granted) =>
