@@ -106,7 +106,7 @@ namespace TinyIoC
         private static readonly SafeDictionary<string, Type> _GenericTypes = new SafeDictionary<string, Type>();
 
         /// <summary>
-        /// Determine the constructors for a type.  Constructors flagged with an promote attribute will
+        /// Determine the constructors for a type.  Constructors flagged with TinyIoCConstructorAttribute will
         /// return a collection containing only those constructors.  Otherwise the constructors with the
         /// most parameters are returned.
         /// </summary>
